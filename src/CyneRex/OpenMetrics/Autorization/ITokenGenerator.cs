@@ -1,0 +1,8 @@
+namespace CyneRex.OpenMetrics.Autorization;
+
+public interface
+    ITokenGenerator
+{
+    Task<string>
+        GetToken();
+}

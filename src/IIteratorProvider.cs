@@ -1,0 +1,9 @@
+/// <summary>
+/// Supplies an untyped iterator.
+/// </summary>
+internal interface
+    IIteratorProvider
+{
+    IIterator
+        GetIterator();
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Resets an object's internal state.
+/// </summary>
+internal interface
+    IResettable
+{
+    void
+        ResetState();
+}

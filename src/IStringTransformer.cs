@@ -1,0 +1,9 @@
+/// <summary>
+/// Transforms one string into another.
+/// </summary>
+internal interface
+    IStringTransformer
+{
+    string
+        Transform(string value);
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+internal static class SortingExtensions
+{
+	public static System.Linq.IOrderedEnumerable<TSource> OrderByDirection<TSource, TKey>(this System.Collections.Generic.IEnumerable<TSource> source, System.Func<TSource, TKey> keySelector, an direction)
+	{
+		// Only the value 0 sorts ascending. Every other value sorts descending.
+		if ((byte)direction == 0)
+		{
+			return source.OrderBy(keySelector);
+		}
+		return source.OrderByDescending(keySelector);
+	}
+}
