@@ -151,7 +151,7 @@ internal static partial class ResourceStrings
 						// throws.
 						if (iterator != null)
 						{
-							iterator.__nda790c5ddcead361fa3f7276();
+							iterator.ResetState();
 						}
 					}
 					key ^= (-1570933011 ^ baseKey) + keyMix + ~-(-~~-(-~~-~(1648196067 - baseKey - keyMix)));

@@ -1,0 +1,8 @@
+/// <summary>
+/// Identity provider endpoints that IUriProvider resolves.
+/// </summary>
+internal enum
+    EndpointKind
+{
+    Token
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// The kinds of failure that ExceptionMapper reports.
+/// </summary>
+internal enum ErrorKind
+{
+	Exception,
+	ArgumentException,
+	ValidationException,
+	DeltaParseException,
+	OperationCanceledException
+}

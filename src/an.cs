@@ -1,0 +1,8 @@
+/// <summary>
+/// Sort direction for SortingExtensions.OrderByDirection.
+/// </summary>
+internal enum an : byte
+{
+	Ascending,
+	Descending
+}
