@@ -64,8 +64,28 @@ public class
         Assert.Contains("\"Saved\"", handler.Requests[1].Body);
     }
 
+    [Fact]
+    public async Task
+        EventsOlderThanTheCollectionPeriodAreDroppedUnsent()
+    {
+        RecordingHandler
+        handler = new(_ => RecordingHandler.Status(HttpStatusCode.OK));
+
+        await using ServiceProvider
+        provider = BuildProvider(handler, collectionPeriod: 0);
+
+        provider.GetRequiredService<IAmplitudeProducer>().SendMessage("Stale", new Dictionary<string, object>());
+
+        AmplitudeEventStore
+        store = provider.GetRequiredService<AmplitudeEventStore>();
+
+        await RunUntil(provider, () => store.GetEntries().Length == 0);
+
+        Assert.Empty(handler.Requests);
+    }
+
     private static ServiceProvider
-        BuildProvider(RecordingHandler handler)
+        BuildProvider(RecordingHandler handler, double collectionPeriod = 120)
     {
         _ = TestRegistry.Reset();
         TestRegistry.Set("OpenMetricsUserId", "user-7");
@@ -80,6 +100,7 @@ public class
         {
             o.SetExecutionInterval(0.05);
             o.SetWritePeriod(0);
+            o.SetCollectionPeriod(collectionPeriod);
         });
 
         return services.BuildServiceProvider();

@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using OpenMetrics.Metrics;
 
 namespace CyneRex.OpenMetrics.Amplitude;
 
@@ -25,17 +26,8 @@ public class
     public
         AmplitudeStaticInfo()
     {
-        // UserId stays null when the registry lookup fails.
-        if (
-            Global.UserAuthInfo.GetAuthInfoFromRegistry(
-                "OpenMetricsUserId",
-                out string userId,
-                out _
-            )
-        )
-        {
-            this.userId = userId;
-        }
+        // The same registry value as IMetricsStaticInfo.UserId; null when the lookup fails.
+        this.userId = new MetricsStaticInfo().UserId;
 
         Assembly
         product = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
