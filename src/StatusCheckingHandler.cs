@@ -11,7 +11,16 @@ internal sealed class StatusCheckingHandler : System.Net.Http.DelegatingHandler
 		// Status codes below 500 pass through unchanged, so 4xx responses still reach the caller
 		// as responses.
 		System.Net.Http.HttpResponseMessage response = await base.SendAsync(request, cancellationToken);
-		StatusCheckingHandler.EnsureNoServerError(response.StatusCode);
+		try
+		{
+			StatusCheckingHandler.EnsureNoServerError(response.StatusCode);
+		}
+		catch
+		{
+			// The response is not returned, so it is released here.
+			response.Dispose();
+			throw;
+		}
 		return response;
 	}
 

@@ -75,7 +75,7 @@ public class
 
     [Fact]
     public async Task
-        StatusCheckingHandlerPassesClientErrorsThrough()
+        StatusCheckingHandlerPassesClientErrorsThroughAndReleasesServerErrors()
     {
         using HttpClient
         client = new(new StatusCheckingHandler { InnerHandler = new RecordingHandler(_ => RecordingHandler.Status(HttpStatusCode.BadRequest)) });
@@ -84,6 +84,15 @@ public class
         response = await client.GetAsync("http://idp.test/connect/token");
 
         Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
+
+        HttpResponseMessage
+        serverError = RecordingHandler.Status(HttpStatusCode.InternalServerError, "down");
+
+        using HttpClient
+        failing = new(new StatusCheckingHandler { InnerHandler = new RecordingHandler(_ => serverError) });
+
+        _ = await Assert.ThrowsAnyAsync<Exception>(() => failing.GetAsync("http://idp.test/connect/token"));
+        _ = await Assert.ThrowsAsync<ObjectDisposedException>(() => serverError.Content.ReadAsStringAsync());
     }
 
     private sealed class
