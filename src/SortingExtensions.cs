@@ -4,10 +4,10 @@ using System.Linq;
 
 internal static class SortingExtensions
 {
-	public static System.Linq.IOrderedEnumerable<TSource> OrderByDirection<TSource, TKey>(this System.Collections.Generic.IEnumerable<TSource> source, System.Func<TSource, TKey> keySelector, an direction)
+	public static System.Linq.IOrderedEnumerable<TSource> OrderByDirection<TSource, TKey>(this System.Collections.Generic.IEnumerable<TSource> source, System.Func<TSource, TKey> keySelector, SortDirection direction)
 	{
-		// Only the value 0 sorts ascending. Every other value sorts descending.
-		if ((byte)direction == 0)
+		// Only Ascending sorts ascending. Every other value sorts descending.
+		if (direction == SortDirection.Ascending)
 		{
 			return source.OrderBy(keySelector);
 		}

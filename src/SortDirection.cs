@@ -1,7 +1,7 @@
 /// <summary>
 /// Sort direction for SortingExtensions.OrderByDirection.
 /// </summary>
-internal enum an : byte
+internal enum SortDirection : byte
 {
 	Ascending,
 	Descending
