@@ -4,9 +4,9 @@
 /// </summary>
 internal sealed class ErrorItem
 {
-	public ErrorCategory yb;
+	public ErrorCategory Category;
 
-	public string yc;
+	public string Message;
 
-	public Triple<string, string, FluentValidation.Severity> yd;
+	public Triple<string, string, FluentValidation.Severity> Failure;
 }

@@ -20,8 +20,8 @@ internal static class ExceptionMapper
 			{
 				new ErrorItem
 				{
-					yb = ErrorCategory.Error,
-					yc = argumentException.Message
+					Category = ErrorCategory.Error,
+					Message = argumentException.Message
 				}
 			});
 		}
@@ -35,15 +35,15 @@ internal static class ExceptionMapper
 			{
 				new ErrorItem
 				{
-					yb = ErrorCategory.Error,
-					yc = validationException.Message
+					Category = ErrorCategory.Error,
+					Message = validationException.Message
 				}
 			}).Concat(from failure in validationException.Errors
 				select new ErrorItem
 				{
-					yb = ErrorCategory.Error,
-					yc = failure.ErrorMessage,
-					yd = new Triple<string, string, FluentValidation.Severity>(failure.ErrorCode, failure.PropertyName, failure.Severity)
+					Category = ErrorCategory.Error,
+					Message = failure.ErrorMessage,
+					Failure = new Triple<string, string, FluentValidation.Severity>(failure.ErrorCode, failure.PropertyName, failure.Severity)
 				}).ToArray<ErrorItem>());
 		}
 		FailureException failureException = exception as FailureException;
@@ -55,8 +55,8 @@ internal static class ExceptionMapper
 				{
 					// Unlike the other branches, this takes the category from the exception's own
 					// code.
-					yb = failureException.GetCode(),
-					yc = failureException.Message
+					Category = failureException.GetCode(),
+					Message = failureException.Message
 				}
 			});
 		}
@@ -68,8 +68,8 @@ internal static class ExceptionMapper
 			{
 				new ErrorItem
 				{
-					yb = ErrorCategory.Error,
-					yc = jsonPatchException.Message
+					Category = ErrorCategory.Error,
+					Message = jsonPatchException.Message
 				}
 			});
 		}
@@ -80,8 +80,8 @@ internal static class ExceptionMapper
 			{
 				new ErrorItem
 				{
-					yb = ErrorCategory.OperationCanceledException,
-					yc = taskCanceledException.Message
+					Category = ErrorCategory.OperationCanceledException,
+					Message = taskCanceledException.Message
 				}
 			});
 		}
@@ -92,8 +92,8 @@ internal static class ExceptionMapper
 			{
 				new ErrorItem
 				{
-					yb = ErrorCategory.OperationCanceledException,
-					yc = operationCanceledException.Message
+					Category = ErrorCategory.OperationCanceledException,
+					Message = operationCanceledException.Message
 				}
 			});
 		}
@@ -101,8 +101,8 @@ internal static class ExceptionMapper
 		{
 			new ErrorItem
 			{
-				yb = ErrorCategory.Unknown,
-				yc = exception.Message
+				Category = ErrorCategory.Unknown,
+				Message = exception.Message
 			}
 		});
 	}

@@ -20,27 +20,27 @@ public class
         ));
         Assert.Equal(ErrorKind.ValidationException, kind);
         Assert.Equal(3, items.Length);
-        Assert.Equal("invalid", items[0].yc);
-        Assert.Null(items[0].yd);
-        Assert.Equal("low", items[2].yc);
-        Assert.Equal("Range", items[2].yd.GetFirst());
-        Assert.Equal("Age", items[2].yd.GetSecond());
-        Assert.Equal(Severity.Warning, items[2].yd.GetThird());
+        Assert.Equal("invalid", items[0].Message);
+        Assert.Null(items[0].Failure);
+        Assert.Equal("low", items[2].Message);
+        Assert.Equal("Range", items[2].Failure.GetFirst());
+        Assert.Equal("Age", items[2].Failure.GetSecond());
+        Assert.Equal(Severity.Warning, items[2].Failure.GetThird());
 
         (kind, items) = ExceptionMapper.MapException(new TaskCanceledException("late"));
         Assert.Equal(ErrorKind.OperationCanceledException, kind);
-        Assert.Equal(ErrorCategory.OperationCanceledException, items[0].yb);
+        Assert.Equal(ErrorCategory.OperationCanceledException, items[0].Category);
 
         (kind, items) = ExceptionMapper.MapException(new FailureException(ErrorCategory.OperationCanceledException, "stopped"));
         Assert.Equal(ErrorKind.DeltaParseException, kind);
-        Assert.Equal(ErrorCategory.OperationCanceledException, items[0].yb);
+        Assert.Equal(ErrorCategory.OperationCanceledException, items[0].Category);
 
         (kind, items) = ExceptionMapper.MapException(FailureException.Create("plain"));
-        Assert.Equal(ErrorCategory.Unknown, items[0].yb);
+        Assert.Equal(ErrorCategory.Unknown, items[0].Category);
 
         (kind, items) = ExceptionMapper.MapException(new InvalidOperationException("other"));
         Assert.Equal(ErrorKind.Exception, kind);
-        Assert.Equal(ErrorCategory.Unknown, items[0].yb);
-        Assert.Equal("other", items[0].yc);
+        Assert.Equal(ErrorCategory.Unknown, items[0].Category);
+        Assert.Equal("other", items[0].Message);
     }
 }
