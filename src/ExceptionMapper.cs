@@ -26,7 +26,7 @@ internal static class ExceptionMapper
 			});
 		}
 		FluentValidation.ValidationException validationException = exception as FluentValidation.ValidationException;
-		if ((object)validationException != null)
+		if (validationException != null)
 		{
 			// The first item is the exception message. One item follows for each validation
 			// failure, with its code, property and severity, so the array has failures plus one
@@ -61,7 +61,7 @@ internal static class ExceptionMapper
 			});
 		}
 		Microsoft.AspNetCore.JsonPatch.Exceptions.JsonPatchException jsonPatchException = exception as Microsoft.AspNetCore.JsonPatch.Exceptions.JsonPatchException;
-		if ((object)jsonPatchException != null)
+		if (jsonPatchException != null)
 		{
 			// JSON Patch errors are reported under the same kind as validation failures.
 			return new System.ValueTuple<ErrorKind, ErrorItem[]>(ErrorKind.ValidationException, new ErrorItem[]

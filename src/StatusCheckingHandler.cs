@@ -27,7 +27,7 @@ internal sealed class StatusCheckingHandler : System.Net.Http.DelegatingHandler
 	private static void EnsureNoServerError(System.Net.HttpStatusCode statusCode)
 	{
 		// Any code of 500 or above throws. The response is not returned in that case.
-		if ((int)statusCode < 500)
+		if (statusCode < System.Net.HttpStatusCode.InternalServerError)
 		{
 			return;
 		}
