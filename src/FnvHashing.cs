@@ -39,9 +39,6 @@ internal static class FnvHashing
     private static int
         GetItemHash(object value)
     {
-        return value switch
-        {
-            var item => item.GetHashCode(),
-        };
+        return value.GetHashCode();
     }
 }

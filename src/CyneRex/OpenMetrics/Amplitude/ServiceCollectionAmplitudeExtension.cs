@@ -17,23 +17,17 @@ public static class
         _ = services.AddSingleton<IAmplitudeProducer, AmplitudeProducer>();
 
         // The HTTP client for AmplitudeClient gets this fixed base address.
-        Uri
-            baseUri = new("https://api2.amplitude.com");
-
         _ = services
             .AddHttpClient<AmplitudeClient>(httpClient =>
             {
-                httpClient.BaseAddress = baseUri;
+                httpClient.BaseAddress = new("https://api2.amplitude.com");
             });
-
-        string
-            apiToken = "<AMPLITUDE_API_KEY>";
 
         _ = services
             .AddSingleton<AmplitudeEventStore>()
             .Configure<AmplitudeConfiguration>(opts =>
             {
-                opts.SetApiToken(apiToken);
+                opts.SetApiToken("<AMPLITUDE_API_KEY>");
             });
 
         // Intervals here are passed as plain numbers; their units are set by

@@ -47,9 +47,7 @@ public static class
             uriProvider = sp
                 .GetRequiredService<IUriProvider>();
 
-            IdPTokenGetter
-            idpTokenGetter = new(httpClient, uriProvider);
-            return idpTokenGetter;
+            return new IdPTokenGetter(httpClient, uriProvider);
         });
 
         return services;
