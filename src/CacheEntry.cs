@@ -1,8 +1,7 @@
 using System;
 
 /// <summary>
-/// The timestamp is set once, at construction, in Unix milliseconds. The getter is named ticks, but
-/// the value is milliseconds.
+/// The timestamp is set once, at construction, in Unix milliseconds.
 /// </summary>
 internal sealed class CacheEntry : ITelemetryContext
 {
@@ -25,7 +24,7 @@ internal sealed class CacheEntry : ITelemetryContext
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	public long GetTimestampTicks()
+	public long GetTimestampMilliseconds()
 	{
 		return this.timestamp;
 	}

@@ -1,5 +1,5 @@
 /// <summary>
-/// Session data shared by telemetry: session id, timestamp ticks and properties.
+/// Session data shared by telemetry: session id, timestamp in Unix milliseconds and properties.
 /// </summary>
 internal interface
     ITelemetryContext
@@ -8,7 +8,7 @@ internal interface
         GetSessionId();
 
     long
-        GetTimestampTicks();
+        GetTimestampMilliseconds();
 
     System.Collections.Generic.IReadOnlyDictionary<string, object>
         GetProperties();

@@ -45,7 +45,7 @@ internal sealed class
     {
         lock (this.entries)
         {
-            _ = this.entries.RemoveAll(entry => entry.GetTimestampTicks() < unixMilliseconds);
+            _ = this.entries.RemoveAll(entry => entry.GetTimestampMilliseconds() < unixMilliseconds);
         }
     }
 }

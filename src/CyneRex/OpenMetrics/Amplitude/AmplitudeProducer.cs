@@ -40,7 +40,7 @@ internal sealed class
         {
             ["user_id"] = this.staticInfo.UserId,
             ["event_type"] = eventType,
-            ["time"] = entry.GetTimestampTicks(),
+            ["time"] = entry.GetTimestampMilliseconds(),
             ["event_properties"] = eventProperties,
             ["app_version"] = this.staticInfo.AppVersion,
             ["platform"] = this.staticInfo.Platform,
