@@ -11,8 +11,8 @@ internal interface
         GetTokenAsync(TokenRequest request, System.Threading.CancellationToken cancellationToken);
 
     /// <summary>
-    /// Overload taking three extra string arguments alongside the request.
+    /// Overload taking the client id, client secret and scope alongside the request.
     /// </summary>
     System.Threading.Tasks.Task<System.IdentityModel.Tokens.Jwt.JwtSecurityToken>
-        GetTokenAsync(TokenRequest request, string first, string second, string third, System.Threading.CancellationToken cancellationToken);
+        GetTokenAsync(TokenRequest request, string clientId, string clientSecret, string scope, System.Threading.CancellationToken cancellationToken);
 }

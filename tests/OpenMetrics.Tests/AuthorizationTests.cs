@@ -116,7 +116,7 @@ public class
         }
 
         public Task<JwtSecurityToken>
-            GetTokenAsync(TokenRequest request, string first, string second, string third, CancellationToken cancellationToken)
+            GetTokenAsync(TokenRequest request, string clientId, string clientSecret, string scope, CancellationToken cancellationToken)
         {
             throw new NotSupportedException();
         }

@@ -47,13 +47,13 @@ internal sealed class
     }
 
     public Task<JwtSecurityToken>
-        GetTokenAsync(TokenRequest request, string first, string second, string third, CancellationToken cancellationToken)
+        GetTokenAsync(TokenRequest request, string clientId, string clientSecret, string scope, CancellationToken cancellationToken)
     {
         Dictionary<string, string>
         form = PasswordGrant(request);
-        form["client_id"] = first;
-        form["client_secret"] = second;
-        form["scope"] = third;
+        form["client_id"] = clientId;
+        form["client_secret"] = clientSecret;
+        form["scope"] = scope;
 
         return this.PostAsync(form, cancellationToken);
     }
